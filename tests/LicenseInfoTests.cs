@@ -64,8 +64,8 @@ namespace Lanlafen.SDKLicense.Tests
         {
             var license = LicenseManager.GetLicenseInfo(TestLicense.Unsigned());
 
-            Assert.True(license.Has("SEATS"));
-            Assert.Equal("5", license["seats"]);
+            Assert.True(license.Has("seats"));
+            Assert.Equal("5", license["sEaTs"]);
         }
 
         [Fact]
