@@ -15,7 +15,7 @@ namespace Lanlafen.SDKLicense
         /// and Has ignore case.
         /// </summary>
         private readonly Dictionary<string, string> parameters;
-        private readonly string liceseText;
+        private readonly string licenseText;
 
         /// <summary>
         /// Тип лицензии
@@ -79,7 +79,7 @@ namespace Lanlafen.SDKLicense
         public bool IsSignatureCorrect(string publicKey)
         {
             var xmlDocument = new XmlDocument();
-            xmlDocument.LoadXml(liceseText);
+            xmlDocument.LoadXml(licenseText);
 
             // The key size given here does not limit the key: FromXmlString replaces it with
             // whatever key the XML describes.
@@ -115,13 +115,13 @@ namespace Lanlafen.SDKLicense
         /// <summary>
         /// Полная проверка корректности лицензии для использования
         /// </summary>
-        /// <param name="publickKey"></param>
+        /// <param name="publicKey"></param>
         /// <exception cref="Exception"></exception>
-        public void Validate(string publickKey)
+        public void Validate(string publicKey)
         {
             // The order matters: a bad signature is reported before any date problem, so the dates
             // are trusted only after the signature has been checked.
-            if (!IsSignatureCorrect(publickKey))
+            if (!IsSignatureCorrect(publicKey))
                 throw new Exception(Properties.Resources.IncorrectSignature);
             // Dates are compared as instants, so the offsets written in the license do not change
             // the result; a missing date leaves that side of the period open.
@@ -144,7 +144,7 @@ namespace Lanlafen.SDKLicense
 
             // The text is taken before anything else is read, and the signature is later checked
             // against this serialized form rather than the caller's raw input.
-            liceseText = license.ToString();
+            licenseText = license.ToString();
 
             var licenseType = license.Attribute("Type")?.Value;
             if(licenseType==null)

@@ -44,10 +44,10 @@ namespace Lanlafen.SDKLicense
             // The Parameters element is written only when at least one parameter exists; each key
             // becomes an attribute name and must be a valid XML name.
             if (Parameters.Count > 0) {
-                var xParametrs = new XElement("Parameters");
-                ret.Add(xParametrs);
+                var xParameters = new XElement("Parameters");
+                ret.Add(xParameters);
                 foreach (var parameter in Parameters) {
-                    xParametrs.Add(new XAttribute(parameter.Key, parameter.Value));
+                    xParameters.Add(new XAttribute(parameter.Key, parameter.Value));
                 }
             }
             return ret;

@@ -53,11 +53,11 @@ namespace Lanlafen.SDKLicense.Windows
                 throw new PlatformNotSupportedException();
             }
             var hwStrings = hwManager.GetHardwareIdInternal();
-            var hash = MD5.Create();
+            var md5 = MD5.Create();
             // The text is hashed as UTF-16 bytes and Base64 encoded, so an MD5 digest always
             // becomes a 24-character string; changing the encoding, labels or order changes every
             // issued ID.
-            var id = Convert.ToBase64String(hash.ComputeHash(Encoding.Unicode.GetBytes(hwStrings)));
+            var id = Convert.ToBase64String(md5.ComputeHash(Encoding.Unicode.GetBytes(hwStrings)));
             return id;
         }
     }

@@ -40,7 +40,7 @@ namespace Lanlafen.SDKLicense.Windows
                             .Select(
                                 managementObject => (from wmiProperty in names
                                     where managementObject[wmiProperty] != null
-                                    select managementObject[wmiProperty].ToString()).Aggregate(string.Empty, (current, wmiProperty) => current + wmiProperty))
+                                    select managementObject[wmiProperty].ToString()).Aggregate(string.Empty, (current, value) => current + value))
                             .Where(result => !string.IsNullOrEmpty(result))
                             .ToList();
             switch (results.Count) {
