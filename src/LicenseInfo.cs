@@ -107,9 +107,7 @@ namespace Lanlafen.SDKLicense
                     return false;
             }
 
-            var isCorrect = signedXml.CheckSignature(rsaKey); // проверяем ключем подпись
-
-            return isCorrect;
+            return signedXml.CheckSignature(rsaKey); // проверяем ключем подпись
         }
 
         /// <summary>

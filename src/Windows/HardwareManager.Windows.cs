@@ -16,7 +16,7 @@ namespace Lanlafen.SDKLicense.Windows
                     var physicalAdapter = managementObject["PhysicalAdapter"];
                     // Only adapters reporting PhysicalAdapter as true count, so virtual adapters
                     // do not affect the ID.
-                    if (physicalAdapter != null && physicalAdapter is bool && ((bool)physicalAdapter)) {
+                    if (physicalAdapter is bool isPhysical && isPhysical) {
                         var macAddress = managementObject["MacAddress"];
                         if (macAddress != null) {
                             var addr = macAddress.ToString();

@@ -57,8 +57,7 @@ namespace Lanlafen.SDKLicense.Windows
             // The text is hashed as UTF-16 bytes and Base64 encoded, so an MD5 digest always
             // becomes a 24-character string; changing the encoding, labels or order changes every
             // issued ID.
-            var id = Convert.ToBase64String(md5.ComputeHash(Encoding.Unicode.GetBytes(hwStrings)));
-            return id;
+            return Convert.ToBase64String(md5.ComputeHash(Encoding.Unicode.GetBytes(hwStrings)));
         }
     }
 }
