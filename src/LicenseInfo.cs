@@ -6,7 +6,7 @@ using System.Xml.Linq;
 namespace Lanlafen.SDKLicense
 {
     /// <summary>
-    /// Содержыт данные лицензии
+    /// Содержит данные лицензии
     /// </summary>
     public class LicenseInfo
     {
@@ -107,7 +107,7 @@ namespace Lanlafen.SDKLicense
                     return false;
             }
 
-            return signedXml.CheckSignature(rsaKey); // проверяем ключем подпись
+            return signedXml.CheckSignature(rsaKey); // проверяем ключом подпись
         }
 
         /// <summary>

@@ -32,7 +32,7 @@ namespace Lanlafen.SDKLicense
         }
 
         /// <summary>
-        /// Воводит данные из потока
+        /// Вводит данные из потока
         /// </summary>
         /// <param name="stream"></param>
         /// <returns></returns>
@@ -42,7 +42,7 @@ namespace Lanlafen.SDKLicense
         }
 
         /// <summary>
-        /// Воводит данные из <see cref="XDocument"/>
+        /// Вводит данные из <see cref="XDocument"/>
         /// </summary>
         /// <param name="xDocument"></param>
         /// <returns></returns>
